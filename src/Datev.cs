@@ -45,11 +45,11 @@ namespace DatevDataServer
 			}
 			catch (Exception e)
 			{
+				adressaten = "";
 				Trace.WriteLine("DDS_CO_ReadAdressaten: Error: " + e.Message);
 				Trace.WriteLine(e.StackTrace);
 			}
-			// On failure the previous value is kept, so the length may belong to an earlier read,
-			// or be 0 at startup.
+			// On failure the buffer is emptied, so the length is 0.
 			Trace.WriteLine("DDS_CO_ReadAdressaten: Adressaten size: " + adressaten.Length);
 			return adressaten.Length;
 		}
@@ -72,6 +72,7 @@ namespace DatevDataServer
 			}
 			catch (Exception e)
 			{
+				institute = "";
 				Trace.WriteLine("DDS_CO_ReadInstitute: Error: " + e.Message);
 				Trace.WriteLine(e.StackTrace);
 			}

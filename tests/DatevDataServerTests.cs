@@ -54,11 +54,15 @@ namespace DatevDataServer.Tests
 		}
 
 		[Fact]
-		public void ReadKeepsWhatItHadWhenDataCannotBeRead()
+		public void ReadAfterGetReturnsZeroWhenDataCannotBeRead()
 		{
-			int length = server.ReadAdressaten();
+			server.ReadAdressaten();
+			server.GetAdressaten();
+			server.ReadInstitute();
+			server.GetInstitute();
 			Environment.SetEnvironmentVariable("SDD_DATA", data + ".missing");
-			Assert.Equal(length, server.ReadAdressaten());
+			Assert.Equal(0, server.ReadAdressaten());
+			Assert.Equal(0, server.ReadInstitute());
 			Assert.Contains("DDS_CO_ReadAdressaten: Error", trace.ToString());
 		}
 	} // DatevDataServerTests
